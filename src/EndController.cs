@@ -52,7 +52,7 @@ public class EndController : MonoBehaviour {
 		// Lights and rays start invisible and at zero scale, so the one-frame wait never shows
 		// them at full size.
 		sprLight.color = new Color(sprLight.color.r, sprLight.color.g, sprLight.color.b, 0);
-		sprLight2.color = new Color(sprLight.color.r, sprLight.color.g, sprLight.color.b, 0);
+		sprLight2.color = new Color(sprLight2.color.r, sprLight2.color.g, sprLight2.color.b, 0);
 		sprLight.transform.localScale = Vector3.zero;
 		sprLight2.transform.localScale = Vector3.zero;
 

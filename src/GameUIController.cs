@@ -81,12 +81,11 @@ public class GameUIController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Shows the overlay fully transparent at once; the animated version below fades it to opaque
-	/// in 0.2 s.
+	/// Shows the overlay opaque at once; the animated version below fades it to opaque in 0.2 s.
 	/// </summary>
 	public void OverlayIn() {
 		imageBlackOverlay.gameObject.SetActive(true);
-		imageBlackOverlay.color = new Color(imageBlackOverlay.color.r, imageBlackOverlay.color.g, imageBlackOverlay.color.b, 0);
+		imageBlackOverlay.color = new Color(imageBlackOverlay.color.r, imageBlackOverlay.color.g, imageBlackOverlay.color.b, 1);
 	}
 
 	public IEnumerator AnimOverlayIn() {

@@ -347,7 +347,7 @@ public class NewMenuManager : MonoBehaviour {
     /// </summary>
     public void Play()
     {
-        AudioManager.instance.PlayMusic("button_sound");
+        AudioManager.instance.PlaySound("button_sound");
         PlayerPrefs.SetInt("currentLevel", levelNum);
         StartCoroutine(LoadLevel());
     }

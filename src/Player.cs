@@ -266,7 +266,7 @@ public abstract class Player : MonoBehaviour
 
         // The coroutine waits for the fade-out tween before the short pause, so callers that yield
         // on it resume only after the death effect ends.
-        yield return imageDead.DOFade(0.0f, 0.5f).SetDelay(0.1f);
+        yield return imageDead.DOFade(0.0f, 0.5f).SetDelay(0.1f).WaitForCompletion();
         yield return new WaitForSeconds(0.2f);
 
        

@@ -87,6 +87,7 @@ public class ScreenLanguages : Screen
         if(DataController.PlayerData.GetLanguage() != langcode)
         {
             DataController.PlayerData.SetLanguage(langcode);
+            SmartLocalization.LanguageManager.Instance.ChangeLanguage(langcode);
         }
     }
 

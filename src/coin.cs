@@ -43,14 +43,28 @@ public class Coin : MonoBehaviour, ITileElement
 
     public void AnimateClaim()
     {
-        // The guard keeps the claim from being handled twice if it is called again.
+        // The guard keeps the claim from being handled twice if it is called again. The claim is
+        // recorded by x, which HandleCollectedCoins matches against the level's coins.
         if (!isClaiming)
         {
             isClaiming = true;
+            if (!LevelController.claimedCoins.Contains(x))
+            {
+                LevelController.claimedCoins.Add(x);
+            }
+            gameObject.SetActive(false);
         }
     }
 
     void Awake()
     {
+    }
+
+    /// <summary>
+    /// A pooled coin placed again can be claimed again.
+    /// </summary>
+    void OnEnable()
+    {
+        isClaiming = false;
     }
 }
