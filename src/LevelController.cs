@@ -304,6 +304,7 @@ public class LevelController : MonoBehaviour {
 
     IEnumerator PlayerDead()
     {
+        SaveRunProgress((int)(actProgress * 100));
         firstTime = 0;
         // Any death sends later hits back to the first checkpoint.
         activeCheckPoint = firstActiveCheckPoint;
@@ -371,10 +372,15 @@ public class LevelController : MonoBehaviour {
     IEnumerator EndEnterCoroutine() {
         end = true;
         AudioManager.instance.sounds[7].source.Play();
+        if (!isPracticeMode) {
+            HandleCollectedCoins();
+        }
+        SaveRunProgress(100);
         yield return StartCoroutine(endController.StartAnimation(playerController.CurrentPlayerObject, cameraController));
 
         yield return new WaitForSeconds(0.8f);
         canvasManager.TriggerResultScreen();
+        uiController.ShowCompleteDialog(playerController.GetJumps(), attempt, claimedCoins.Count);
     }
 
     /// <summary>
@@ -437,7 +443,7 @@ public class LevelController : MonoBehaviour {
         CameraController.paralax = true;
         playerController.Pause(false);
         if (isPracticeMode) {
-            uiController.SetPracticeMode(enabled: true);
+            uiController.SetPracticeMode(enable: true);
         }
         uiController.GetCanvas().SetActive(false);
     }
@@ -489,6 +495,18 @@ public class LevelController : MonoBehaviour {
         return false;
     }
     
+    /// <summary>
+    /// Saves the run's percentage as normal or practice progress, as the run is, and shows a new
+    /// best.
+    /// </summary>
+    void SaveRunProgress(int value)
+    {
+        if (isPracticeMode ? SaveProgressPractice(value) : SaveProgress(value))
+        {
+            StartCoroutine(uiController.ShowNewBest(value));
+        }
+    }
+
     /// <summary>
     /// Freezes the player for one second, then respawns at the active checkpoint. Targets shown
     /// equal health minus one, e.g. health 3 leaves two of four visible.

@@ -297,7 +297,7 @@ public class PlayerCube : Player
                 {
                     // Taps in the top-right corner (above 75% height, beyond 85% width) are left
                     // to on-screen buttons and do not jump.
-                    if (Input.mousePosition.y / Screen.height > 0.75f && Input.mousePosition.x / Screen.width > 0.85f)
+                    if (Input.mousePosition.y / UnityEngine.Screen.height > 0.75f && Input.mousePosition.x / UnityEngine.Screen.width > 0.85f)
                     {
                         return;
                     }

@@ -63,6 +63,7 @@ public class PracticeModeController : MonoBehaviour
     public void OnAddButtonClicked()
     {
         imgCheckPoin.transform.position = player.CurrentPlayerObject.transform.position;
+        checkpointPositions.Add(new PracticeModePoint { position = player.CurrentPlayerObject.transform.position, type = player.CurrentPlayerType, isNegativeGravity = player.IsNegativeGravity });
     }
 
     /// <summary>
