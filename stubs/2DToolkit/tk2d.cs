@@ -4,21 +4,23 @@ using UnityEngine;
 
 public class tk2dBaseSprite : MonoBehaviour
 {
-    // One name table for every sprite: a sprite id is its name's index.
+    // One name table for every sprite: a named sprite's id is Named plus its name's index, above
+    // the small ids the scripts set directly.
+    const int Named = 1000;
     static readonly List<string> names = new List<string>();
 
     public Color color = Color.white;
     public Vector3 scale = Vector3.one;
-    public int spriteId;
+    public int spriteId = -1;
 
-    /// <summary>The shown sprite's name; an id never named reads "#id".</summary>
-    public string CurrentSprite => spriteId >= 0 && spriteId < names.Count ? names[spriteId] : "#" + spriteId;
+    /// <summary>The shown sprite's name: blank while none is set, "#id" for an id never named.</summary>
+    public string CurrentSprite => spriteId < 0 ? "" : spriteId >= Named && spriteId - Named < names.Count ? names[spriteId - Named] : "#" + spriteId;
 
     /// <summary>The name's id; an unknown name is added to the table.</summary>
     public int GetSpriteIdByName(string name)
     {
         if (!names.Contains(name)) names.Add(name);
-        return names.IndexOf(name);
+        return Named + names.IndexOf(name);
     }
 
     public void SetSprite(string name) => spriteId = GetSpriteIdByName(name);
