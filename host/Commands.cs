@@ -94,7 +94,7 @@ public class Commands
             var sprite = go.GetComponent<tk2dBaseSprite>();
             if (image != null) s.Append(image.sprite == null ? "" : " sprite=" + image.sprite.name).Append(" alpha=").Append(image.color.a.ToString("0.##", Inv));
             if (sprite != null) s.Append(" sprite=").Append(sprite.CurrentSprite).Append(" alpha=").Append(sprite.color.a.ToString("0.##", Inv));
-            var clips = go.GetComponents<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip?.name).ToList();
+            var clips = go.GetComponents<AudioSource>().Where(a => a.isPlaying && !a.mute).Select(a => a.clip?.name).ToList();
             if (clips.Count > 0) s.Append(" audio=").Append(string.Join(",", clips));
             output.WriteLine(s);
         }

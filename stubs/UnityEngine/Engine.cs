@@ -18,6 +18,7 @@ namespace UnityEngine
         internal static bool assetMode;
         internal static int quiet, frameCount;
         internal static string pendingScene, activeScene = "";
+        internal static float pendingAt;
         static double fixedAccum;
 
         public static Action<string> Log = Console.WriteLine;
@@ -126,7 +127,7 @@ namespace UnityEngine
             }
             objects.RemoveAll(o => o.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
-            if (pendingScene != null) { var s = pendingScene; pendingScene = null; LoadScene(s); }
+            if (pendingScene != null && Time.unscaledTime >= pendingAt) { var s = pendingScene; pendingScene = null; LoadScene(s); }
         }
 
         static void Send(string message)

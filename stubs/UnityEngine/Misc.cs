@@ -56,7 +56,8 @@ namespace UnityEngine
     {
         static string path = Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") ?? "playerprefs.txt", loadedFrom;
         static Dictionary<string, object> values = new Dictionary<string, object>();
-        public static string FilePath { get => path; set => path = value; }
+        // Set, the file is read again on next use, as at a new start.
+        public static string FilePath { get => path; set { path = value; loadedFrom = null; } }
 
         // File lines: "i|s <tab> key <tab> value", key and value URI-escaped.
         static Dictionary<string, object> Data
@@ -160,7 +161,6 @@ namespace UnityEngine
     // There is no Android here: every use throws, as it would off the device.
     public class AndroidJavaObject
     {
-        public AndroidJavaObject(string className, params object[] args) => throw new PlatformNotSupportedException("AndroidJavaObject: no Android");
         protected AndroidJavaObject() { }
         public T Call<T>(string method, params object[] args) => throw new PlatformNotSupportedException();
     }
@@ -182,8 +182,15 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static void LoadScene(string sceneName) => Engine.pendingScene = sceneName;
-        public static AsyncOperation LoadSceneAsync(string sceneName) { LoadScene(sceneName); return new AsyncOperation(); }
+        public static void LoadScene(string sceneName) { Engine.pendingScene = sceneName; Engine.pendingAt = 0; }
+
+        // A load in the background takes a moment, as on a device: here 1.5 s.
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            Engine.pendingScene = sceneName;
+            Engine.pendingAt = Time.unscaledTime + 1.5f;
+            return new AsyncOperation();
+        }
         public static Scene GetActiveScene() => new Scene { name = Engine.activeScene };
     }
 }
