@@ -75,7 +75,10 @@ public class Commands
             .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == (arg == "" ? 0 : 1));
         if (method == null) { output.WriteLine("no method " + target); return; }
         var args = arg == "" ? null : new[] { Convert.ChangeType(arg, method.GetParameters()[0].ParameterType, Inv) };
-        if (method.Invoke(comp, args) is IEnumerator routine) ((MonoBehaviour)comp).StartCoroutine(routine);
+        Engine.Queue(() =>
+        {
+            if (method.Invoke(comp, args) is IEnumerator routine) ((MonoBehaviour)comp).StartCoroutine(routine);
+        });
         Engine.Step(Frame);
     }
 

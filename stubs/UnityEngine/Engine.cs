@@ -20,6 +20,7 @@ namespace UnityEngine
         internal static string pendingScene, activeScene = "";
         internal static float pendingAt;
         static double fixedAccum;
+        static List<Action> queued = new List<Action>();
 
         public static Action<string> Log = Console.WriteLine;
         public static bool QuitRequested { get; internal set; }
@@ -45,6 +46,8 @@ namespace UnityEngine
 
         public static void SetMouse(bool held, Vector3 screenPosition) { Input.nextHeld = held; Input.nextPos = screenPosition; }
         public static void PressKey(KeyCode key) => Input.nextKeys.Add(key);
+        // Runs the action in the next frame before Update, where Unity's UI handles a click.
+        public static void Queue(Action action) => queued.Add(action);
 
         public static void ApplicationPause(bool paused)
         {
@@ -61,6 +64,7 @@ namespace UnityEngine
             toDestroy = new List<Object>();
             prefabs.Clear();
             pendingScene = null;
+            queued.Clear();
             activeScene = "";
             assetMode = false;
             quiet = frameCount = 0;
@@ -102,6 +106,13 @@ namespace UnityEngine
                 }
             }
             Time.Advance(dt);
+            var actions = queued;
+            queued = new List<Action>();
+            foreach (var action in actions)
+            {
+                try { action(); }
+                catch (Exception e) { Log((e.InnerException ?? e).ToString()); }
+            }
             fixedAccum += Time.deltaTime;
             while (fixedAccum >= Time.fixedDeltaTime - 1e-6)
             {
