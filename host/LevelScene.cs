@@ -16,9 +16,11 @@ public static partial class Scenes
     /// short level; CanvasManager with pause and result screens; the dialogs; lighting, ground
     /// chunks, AudioController, CommonScript and MyLevelChanger. The level, x in cells of 0.85:
     /// start 0, checkpoint 12, coin 18, spike 30, coin 38, ground platform 46, fly platform 60,
-    /// cube to rocket 68 (ceiling at y 9 over 66..92), rocket to cube 88, negative gravity 98
-    /// (ceiling at y 6.5 over 94..120, coin 106), normal gravity 114, end 130; ground top at y 2.5.
-    /// The cube runs 10 cells a second from x 0: a tap 2.6 to 2.8 s after the start clears the spike.
+    /// cube to rocket 68 (ceiling at y 9 over 66..92), checkpoint 72, a spike hanging from the
+    /// ceiling down to y 7.6 at 82 (hit only by a rocket held up), rocket to cube 88, negative
+    /// gravity 98 (ceiling at y 6.5 over 94..120, coin 106), normal gravity 114, end 130; ground
+    /// top at y 2.5. The cube runs 10 cells a second from x 0: a tap 2.6 to 2.8 s after the start
+    /// clears the spike, and the level is then run to the end without input.
     /// </summary>
     static void Level()
     {
@@ -51,6 +53,7 @@ public static partial class Scenes
         Block("Ground", "tiles", -20, 130, Ground - 1, 1);
         Block("Spike", "obstacles", 30 * Cell - 0.3f, 30 * Cell + 0.3f, Ground, 0.7f);
         Block("RocketCeiling", "tiles", 66 * Cell, 92 * Cell, 9, 1);
+        Block("HangingSpike", "obstacles", 82 * Cell - 0.3f, 82 * Cell + 0.3f, 7.6f, 1.4f);
         Block("Ceiling", "tiles", 94 * Cell, 120 * Cell, 6.5f, 1);
 
         // Pools, all off until LevelData places them.
@@ -70,7 +73,7 @@ public static partial class Scenes
         {
             El(Type.Checkpoint, 12, Run), El(Type.Coin, 18, Run, 0), El(Type.Coin, 38, Run, 1),
             El(Type.PlatformGround, 46, Ground), El(Type.PlatformFly, 60, Ground + 1.8f),
-            El(Type.PortalCubeToRocket, 68, PortalY), El(Type.PortalRocketToCube, 88, PortalY),
+            El(Type.PortalCubeToRocket, 68, PortalY), El(Type.Checkpoint, 72, Run), El(Type.PortalRocketToCube, 88, PortalY),
             El(Type.PortalNegativeGravity, 98, PortalY), El(Type.Coin, 106, 6.5f - 0.4f, 2), El(Type.PortalNormalGravity, 114, PortalY),
         };
         levelData.playerPositon = new Vector2(0, Run);
@@ -119,13 +122,15 @@ public static partial class Scenes
         }).ToArray();
     }
 
-    /// <summary>The end: a tall "end" trigger with its lights, rays and circles.</summary>
+    /// <summary>The end: a tall "end" trigger with its lights (the second one cyan), rays and circles.</summary>
     static EndController EndObject()
     {
         var go = Go("End", null, 130 * Cell, 6);
         go.tag = "end";
         Trigger(go, 1, 8);
-        return Set(go.AddComponent<EndController>(), "sprLight", Add<tk2dSprite>("Light", go.transform), "sprLight2", Add<tk2dSprite>("Light2", go.transform),
+        var light2 = Add<tk2dSprite>("Light2", go.transform);
+        light2.color = Color.cyan;
+        return Set(go.AddComponent<EndController>(), "sprLight", Add<tk2dSprite>("Light", go.transform), "sprLight2", light2,
             "sprRays", Many<tk2dSprite>(4, "Ray", Go("Rays", go.transform).transform), "sprCircles", Many<tk2dSprite>(3, "Circle", Go("Circles", go.transform).transform));
     }
 

@@ -305,6 +305,8 @@ public class LevelController : MonoBehaviour {
     IEnumerator PlayerDead()
     {
         SaveRunProgress((int)(actProgress * 100));
+        // The practice timer restarts now, so it places no point while the hit resets the player.
+        practice.OnPlayerDead();
         firstTime = 0;
         // Any death sends later hits back to the first checkpoint.
         activeCheckPoint = firstActiveCheckPoint;
@@ -320,7 +322,6 @@ public class LevelController : MonoBehaviour {
         // In practice mode with a saved checkpoint the level is rebuilt around it; otherwise, and
         // always outside practice, it restarts from the level start.
         if (isPracticeMode) {
-            practice.OnPlayerDead();
             if (practice.GetLastCheckpoint() != null) {
                 
                 playerController.ResetPractice(practice.GetLastCheckpoint());
