@@ -66,7 +66,6 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public class Collision
@@ -77,9 +76,8 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 normal, point;
+        public Vector2 normal;
         public float distance;
-        public Transform transform => collider?.transform;
     }
 
     public struct LayerMask
@@ -238,8 +236,7 @@ namespace UnityEngine
                     n = e.x - Math.Abs(dx) < e.y - Math.Abs(dy) ? new Vector2(Math.Sign(dx), 0) : new Vector2(0, Math.Sign(dy));
                 }
                 if (tIn >= best.distance) continue;
-                var at = origin + d * tIn;
-                best = new RaycastHit2D { collider = c, normal = n, distance = tIn, point = at - new Vector2(n.x * self.extents.x, n.y * self.extents.y) };
+                best = new RaycastHit2D { collider = c, normal = n, distance = tIn };
             }
             return best.collider == null ? default : best;
         }
