@@ -48,10 +48,11 @@ public class ScreenSplash : Screen
     private void Update()
     {
         this.timer += Time.deltaTime;
-        // Fires on every frame after one second; changeScreen is called again on each frame until
-        // this object stops updating.
+        // Fires once after one second: the timer starts again, and the splash has hidden before it
+        // passes one second again.
         if (this.timer > 1)
         {
+            this.timer = 0;
             this.manager.changeScreen(ScreenManager.ScreenType.MainMenu);
         }
     }

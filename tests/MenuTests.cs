@@ -22,9 +22,17 @@ public class MenuTests
         var splash = play.Run("wait 0.5", "show Canvas/");
         Assert.Contains("Canvas/Splash pos", splash);
         Assert.DoesNotContain("MainMenu", splash);
-        // ScreenSplash asks for the main menu on every frame after 1 s until it hides, so the menu
-        // is shown twice (from the right, then from the left); it still ends in place.
-        var menu = play.Run("wait 1.5", "show");
+        // The menu is shown once: it only comes in from the right, with the background.
+        play.Run("wait 0.5");
+        var last = 2000f;
+        for (var i = 0; i < 8; i++)
+        {
+            play.Run("wait 0.05");
+            var x = Play.Find<ScreenMenu>().GetComponent<RectTransform>().anchoredPosition.x;
+            Assert.InRange(x, 0, last);
+            last = x;
+        }
+        var menu = play.Run("wait 0.6", "show");
         Assert.DoesNotContain("Canvas/Splash pos", menu);
         Assert.Contains("Canvas/MainMenu pos=(0, 0, 0)", menu);
         Assert.Contains("Canvas/Background pos=(0, 0, 0)", menu);
