@@ -404,6 +404,8 @@ public class LevelController : MonoBehaviour {
     /// </summary>
     public IEnumerator OnRetryPressed() {
         PlayerDead();
+        canvasManager.black.SetActive(false);
+        canvasManager.resultScreen.SetActive(false);
         
         claimedCoins.Clear();
         attempt = 1;

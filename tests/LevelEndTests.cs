@@ -64,7 +64,17 @@ public class LevelEndTests
         Assert.Equal(3, Level.Count(shown, "sprite=coin_full alpha=1"));
         Assert.Equal(3, PlayerPrefs.GetInt("levelStars0"));
         Assert.Equal(100, DataController.PlayerData.GetLevelData(1).progressNormal);
-        play.Run("click DialogWin.OnMenuPressed", "wait 0.1");
+
+        // The win dialog's Retry restarts the run in this scene, with the result screen gone.
+        var retry = play.Run("click DialogWin.OnRetryPressed", "wait 1", "show Canvas/", "show Attempt");
+        Assert.DoesNotContain("Canvas/Black", retry);
+        Assert.DoesNotContain("Canvas/Result", retry);
+        Assert.Contains("text=\"Attempt 1\"", retry);
+        Assert.InRange(Level.X, 0, 10);
+        Level.To(play, 22.8f);
+        play.Run("tap");
+        Level.To(play, 109.5f);
+        play.Run("wait 6", "click DialogWin.OnMenuPressed", "wait 0.1");
         Assert.Contains("scene: New Menu", play.Log);
     }
 
