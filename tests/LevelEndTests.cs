@@ -17,9 +17,7 @@ public class LevelEndTests
         Level.To(play, 16);
         Assert.DoesNotContain("Coin0", play.Run("show Coins/"));
         Assert.Equal(new[] { 18 }, LevelController.claimedCoins);
-        Level.To(play, 22.8f);
-        play.Run("tap");
-        Level.To(play, 109.5f);
+        Level.PastSpikeTo(play, 109.5f);
         Assert.Equal(3, DataController.PlayerData.GetCoinsCount());
 
         var again = new Play("testLevel", play.Prefs);
@@ -46,9 +44,7 @@ public class LevelEndTests
     public void EndPlaysAnimationThenResultScreenAndWinDialog()
     {
         var play = new Play("testLevel");
-        Level.To(play, 22.8f);
-        play.Run("tap");
-        Level.To(play, 109.5f);
+        Level.PastSpikeTo(play, 109.5f);
         Assert.Contains("audio=level_end", play.Run("wait 0.1", "show AudioManager"));
         var end = play.Run("wait 1.4", "show");
         Assert.DoesNotContain("PlayerCube", end);
@@ -71,9 +67,7 @@ public class LevelEndTests
         Assert.DoesNotContain("Canvas/Result", retry);
         Assert.Contains("text=\"Attempt 1\"", retry);
         Assert.InRange(Level.X, 0, 10);
-        Level.To(play, 22.8f);
-        play.Run("tap");
-        Level.To(play, 109.5f);
+        Level.PastSpikeTo(play, 109.5f);
         play.Run("wait 6", "click DialogWin.OnMenuPressed", "wait 0.1");
         Assert.Contains("scene: New Menu", play.Log);
     }
@@ -97,9 +91,7 @@ public class LevelEndTests
     public void EscapePausesWithBarAndStarsThenQuits()
     {
         var play = new Play("testLevel");
-        Level.To(play, 22.8f);
-        play.Run("tap");
-        Level.To(play, 26);
+        Level.PastSpikeTo(play, 26);
         play.Run("key Escape");
         float x = Level.X;
         var shown = play.Run("wait 2", "show Canvas/");
@@ -154,9 +146,7 @@ public class LevelEndTests
         play.Run("wait 0.1", "click LevelController.OnPausePressed", "click DialogPause.OnPracticePressed", "wait 1");
         Assert.True(LevelController.isPracticeMode);
         Assert.Contains("GameUI/PracticeMode/AddButton", play.Run("show PracticeMode"));
-        Level.To(play, 22.8f);
-        play.Run("tap");
-        Level.To(play, 62);
+        Level.PastSpikeTo(play, 62);
         var practice = Play.Find<PracticeModeController>();
         var marker = Level.Find("PracticeMarker").transform;
         var timed = practice.GetLastCheckpoint();

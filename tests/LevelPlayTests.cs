@@ -16,6 +16,14 @@ static class Level
         for (int n = 0; n < 1200 && X < x; n++) play.Run("wait 0.017");
     }
 
+    /// <summary>Taps over the first spike at 22.8, then runs frames until the player reaches x.</summary>
+    public static void PastSpikeTo(Play play, float x)
+    {
+        To(play, 22.8f);
+        play.Run("tap");
+        To(play, x);
+    }
+
     /// <summary>Runs frames for the seconds given; returns the player's highest y.</summary>
     public static float Peak(Play play, float seconds)
     {
@@ -95,9 +103,7 @@ public class LevelPlayTests
     public void PortalsSwitchFormAndGravityOfPlayerAndFollowers()
     {
         var play = new Play("testLevel");
-        Level.To(play, 22.8f);
-        play.Run("tap");
-        Level.To(play, 60);
+        Level.PastSpikeTo(play, 60);
         var rocket = Play.Find<PlayerRocket>();
         Assert.Null(Play.Find<PlayerCube>());
         play.Run("hold 0.4");
