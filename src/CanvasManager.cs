@@ -209,9 +209,7 @@ public class CanvasManager : MonoBehaviour
         if (levelNum > 23)
         {
             LoadMenu();
-            // This yield does not end the coroutine, so execution continues into the steps below
-            // after one frame.
-            yield return null;
+            yield break;
         }
 
         CommonScript.i.currentSelectedLevel = levelNum;       
