@@ -400,10 +400,12 @@ public class LevelController : MonoBehaviour {
     }
     
     /// <summary>
-    /// Calling PlayerDead without StartCoroutine only creates the iterator and never runs its body.
+    /// Restarts the run from the level start; as at a death, later hits go back to the first
+    /// checkpoint in the cube form.
     /// </summary>
     public IEnumerator OnRetryPressed() {
-        PlayerDead();
+        activeCheckPoint = firstActiveCheckPoint;
+        playerController.temp = PlayerController.PlayerType.Cube;
         canvasManager.black.SetActive(false);
         canvasManager.resultScreen.SetActive(false);
         

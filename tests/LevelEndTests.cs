@@ -67,6 +67,9 @@ public class LevelEndTests
         Assert.DoesNotContain("Canvas/Result", retry);
         Assert.Contains("text=\"Attempt 1\"", retry);
         Assert.InRange(Level.X, 0, 10);
+        var level = Play.Find<LevelController>();
+        Assert.Same(level.firstActiveCheckPoint, level.activeCheckPoint);
+        Assert.Equal(PlayerController.PlayerType.Cube, Play.Find<PlayerController>().temp);
         Level.PastSpikeTo(play, 109.5f);
         play.Run("wait 6", "click DialogWin.OnMenuPressed", "wait 0.1");
         Assert.Contains("scene: New Menu", play.Log);
