@@ -405,15 +405,15 @@ public class PlayerCube : Player
                 }
                 else if ((image.transform.eulerAngles.z > 45) && (image.transform.eulerAngles.z <= 135))
                 {
-                    image.transform.rotation = Quaternion.Lerp(image.transform.rotation, Quaternion.Euler(0, 0, 0), Time.deltaTime * 40);
+                    image.transform.rotation = Quaternion.Lerp(image.transform.rotation, Quaternion.Euler(0, 0, 90), Time.deltaTime * 40);
                 }
                 else if ((image.transform.eulerAngles.z > 135) && (image.transform.eulerAngles.z <= 225))
                 {
-                    image.transform.rotation = Quaternion.Lerp(image.transform.rotation, Quaternion.Euler(0, 0, 0), Time.deltaTime * 40);
+                    image.transform.rotation = Quaternion.Lerp(image.transform.rotation, Quaternion.Euler(0, 0, 180), Time.deltaTime * 40);
                 }
                 else
                 {
-                    image.transform.rotation = Quaternion.Lerp(image.transform.rotation, Quaternion.Euler(0, 0, 0), Time.deltaTime * 40);
+                    image.transform.rotation = Quaternion.Lerp(image.transform.rotation, Quaternion.Euler(0, 0, 270), Time.deltaTime * 40);
                 }
             }
         }

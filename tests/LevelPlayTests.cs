@@ -80,6 +80,8 @@ public class LevelPlayTests
         Assert.NotEqual(0, cube.Image.transform.eulerAngles.z);
         jump = System.Math.Max(jump, Level.Peak(play, 0.4f)) - 2.9f;
         Level.To(play, 36);
+        // It landed turned about 200 degrees and settles on the nearest face.
+        Assert.Equal(180, cube.Image.transform.eulerAngles.z, 1);
         var behind = Engine.Objects.Where(g => g.name == "target(Clone)").Select(g => Level.X - g.transform.position.x);
         Assert.Equal(new[] { 1.5f, 3, 4.5f, 6 }, behind.Select(d => (float)System.Math.Round(d, 1)));
         Assert.InRange(Camera.main.transform.position.x, Level.X - 1, Level.X + 1);
