@@ -91,8 +91,8 @@ public class ScreenInstructions : Screen
 
         /// <summary>
         /// Picks the slide from the current page, not from nextState, so a click always moves to
-        /// the other page. currState only changes once the slide ends, so a second click during the
-        /// 0.3 second slide starts the same slide again.
+        /// the other page. currState only changes once the slide ends, to the page it brought in,
+        /// so a second click during the 0.3 second slide starts the same slide again.
         /// </summary>
         IEnumerator SetStateAnim(State nextState)
         {
@@ -118,7 +118,7 @@ public class ScreenInstructions : Screen
                     // The outgoing page is turned off only after the incoming one has stopped, so
                     // neither page drops out of view part way through.
                     rectInstructions.gameObject.SetActive(false);
-                    currState = nextState;
+                    currState = State.about;
 
                     break;
   
@@ -138,7 +138,7 @@ public class ScreenInstructions : Screen
 
                     yield return rectInstructions.DOAnchorPosX(0,0.3f).WaitForCompletion();
                     rectAbout.gameObject.SetActive(false);
-                    currState = nextState;
+                    currState = State.instructions;
 
                     break; 
             }

@@ -98,7 +98,8 @@ public class MenuTests
         var sliding = play.Run("click ScreenInstructions.OnRightArrowClick", "wait 0.1", "show Instructions/");
         Assert.Contains("Instructions/Instructions pos=(-", sliding);
         Assert.Contains("Instructions/About pos=(", sliding);
-        var about = play.Run("wait 0.3", "show Instructions/");
+        // The left arrow shows at once; a click on it during the slide starts the same slide again.
+        var about = play.Run("click ScreenInstructions.OnLeftArrowClick", "wait 0.4", "show Instructions/");
         Assert.Contains("Instructions/About pos=(0, 0, 0)", about);
         Assert.DoesNotContain("Instructions/Instructions", about);
         Assert.Contains("ArrowLeft", about);
