@@ -266,7 +266,7 @@ public class LevelData : MonoBehaviour
 							obj.transform.eulerAngles.y, element.rotation);
 						break;
 					}
-					else if (obj.x <= behind && !obj.gameObject.activeInHierarchy && obj != levelController.activeCheckPoint)
+					else if (obj.x <= behind && obj.gameObject != levelController.activeCheckPoint)
 					{
 						obj.x = element.x;
 						obj.y = element.y;

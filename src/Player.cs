@@ -499,11 +499,11 @@ public abstract class Player : MonoBehaviour
         {
             if (t >= wantedDist)
             {
-                // Position and rotation ranges are cut one short of the distance range, so the
-                // lists end with different lengths after a trim.
-                levelController.trackPositions.RemoveRange(j - 1, levelController.trackPositions.Count - j - 1);
+                // Positions and rotations keep the samples 0 to j, the ends of the j distances
+                // kept, so they stay one longer than the distances after a trim.
+                levelController.trackPositions.RemoveRange(j + 1, levelController.trackPositions.Count - j - 1);
                 levelController.trackDistance.RemoveRange(j, levelController.trackDistance.Count - j);
-                levelController.trackRotation.RemoveRange(j, levelController.trackRotation.Count - j - 1);
+                levelController.trackRotation.RemoveRange(j + 1, levelController.trackRotation.Count - j - 1);
                 return;
             }
             t = t + levelController.trackDistance[j];

@@ -48,6 +48,7 @@ public class PlayerRocket : Player
             image.scale = new Vector3(0.4f, 0.4f, 0.4f);
         }
 
+        avatarId = 0;
         for (int i = 0; i < CommonScript.i.playerSkinStatus.Length; i++)
         {
             if (CommonScript.i.playerSkinStatus[i] == 2)
