@@ -54,6 +54,7 @@ public class PlatformFly : MonoBehaviour, ITileElement
 
     public void JumpAnimation()
     {
+        StopAllCoroutines();
         StartCoroutine(JumpCoroutine());
     }
 

@@ -47,6 +47,7 @@ public class PlatformGround : MonoBehaviour, ITileElement
 
 	public void JumpAnimation()
 	{
+		StopAllCoroutines();
 		StartCoroutine(AnimateOnPlayerCollision());
 	}
 

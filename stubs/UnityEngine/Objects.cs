@@ -155,7 +155,7 @@ namespace UnityEngine
         {
             foreach (var co in running) if (co.methodName == methodName) co.done = true;
         }
-        internal void StopAllCoroutines() { foreach (var co in running) co.done = true; }
+        public void StopAllCoroutines() { foreach (var co in running) co.done = true; }
     }
 
     public class YieldInstruction { }
