@@ -39,13 +39,13 @@ public class LevelSelectionUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Pauses the pulse and puts the scale back, so the panel is not left mid-pulse.
+    /// Kills the pulse and puts the scale back, so the panel is not left mid-pulse.
     /// </summary>
     public void StopAnimate()
     {
         if (this.pulse != null && this.pulse.IsPlaying())
         {
-            this.pulse.Pause();
+            this.pulse.Kill();
         }
         this.transform.localScale = Vector3.one;
     }

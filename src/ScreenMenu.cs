@@ -82,7 +82,7 @@ public class ScreenMenu : Screen
         btnPlay.localScale = Vector3.one;
         if(tw != null && tw.IsPlaying())
         {
-            tw.Pause();
+            tw.Kill();
         }
         sounds.PlaySounds(sounds.soundAnimIn);
         // The menu leaves to the left, opposite to the other screens, so the next screen seems to

@@ -52,7 +52,7 @@ public class ScreenSelectAvatar : Screen
     private bool animInPorgress;
 
     /// <summary>
-    /// Looping pulse on the buy button; kept so it can be paused when the button hides.
+    /// Looping pulse on the buy button; kept so it can be killed when the button hides.
     /// </summary>
     private Tweener tw;
     #endregion
@@ -369,15 +369,15 @@ public class ScreenSelectAvatar : Screen
 
 
     /// <summary>
-    /// Pauses instead of killing, so the tween field stays valid; scale is reset so the button is
-    /// not left mid-pulse.
+    /// Kills the pulse, which is made anew when the button turns on again; scale is reset so the
+    /// button is not left mid-pulse.
     /// </summary>
     private void StopAnimateBuy()
     {
         this.rectBuyBtn.localScale = Vector3.one;
         if (this.tw != null && this.tw.IsPlaying())
         {
-            this.tw.Pause();
+            this.tw.Kill();
         }
     }
 

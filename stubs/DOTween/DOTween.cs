@@ -53,7 +53,7 @@ namespace DG.Tweening
     public class Tween
     {
         internal bool alive = true;
-        internal bool paused, backwards;
+        internal bool backwards;
         internal float duration, delay, elapsed;
         internal int loops = 1;
         internal LoopType loopType;
@@ -71,12 +71,12 @@ namespace DG.Tweening
         }
 
         public CustomYieldInstruction WaitForCompletion() => new Completion(this);
-        public bool IsPlaying() => alive && !paused;
-        public void Pause() => paused = true;
+        public bool IsPlaying() => alive;
+        public void Kill() => alive = false;
 
         internal void Step(float dt)
         {
-            if (!alive || paused) return;
+            if (!alive) return;
             if (target == null) { alive = false; return; } // target destroyed: die quietly
             if (delay > 0)
             {
