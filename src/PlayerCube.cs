@@ -182,7 +182,7 @@ public class PlayerCube : Player
             CheckInput();
 
             // The cube spins only while airborne and while hits are enabled; on the ground it
-            // snaps back upright and the run particles restart.
+            // settles on its nearest face and the run particles restart.
             if (!isGrounded && levelController.canBeHit)
             {
                 if (!isNegativeGravity)
