@@ -32,14 +32,14 @@ public class CanvasManager : MonoBehaviour
     /// Counts result-screen stars already shown (0 to 3), so each star and its sound fire once and
     /// in order.
     /// </summary>
-    int x;
+    int resultStarsShown;
 
     public Text pause;
     public Text result;
 
     void Start()
     {
-        x = 0;
+        resultStarsShown = 0;
 
         levelController = FindObjectOfType<LevelController>();
 
@@ -109,28 +109,28 @@ public class CanvasManager : MonoBehaviour
             time = time + 0.01f;
             resultScreenProgresBarPanel.GetComponent<RectTransform>().sizeDelta = Vector2.Lerp(new Vector2(0, 100), new Vector2(900 * levelController.actProgress, 100), time);
 
-            // Stars must be earned in order; because x gates each step, a bar past 540 still
-            // lights star one before star two, one star per frame.
-            if (resultScreenProgresBarPanel.GetComponent<RectTransform>().sizeDelta.x >= 180 && x == 0)
+            // Stars must be earned in order; because resultStarsShown gates each step, a bar past 540
+            // still lights star one before star two, one star per frame.
+            if (resultScreenProgresBarPanel.GetComponent<RectTransform>().sizeDelta.x >= 180 && resultStarsShown == 0)
             {
                 resultScreenStars[0].SetActive(true);
                 AudioManager.instance.sounds[2].source.Play();
-                x++;
+                resultStarsShown++;
             }
 
-            if (resultScreenProgresBarPanel.GetComponent<RectTransform>().sizeDelta.x >= 540 && x == 1)
+            if (resultScreenProgresBarPanel.GetComponent<RectTransform>().sizeDelta.x >= 540 && resultStarsShown == 1)
             {
                 resultScreenStars[1].SetActive(true);
                 AudioManager.instance.sounds[2].source.Play();
-                x++;
+                resultStarsShown++;
             }
 
             // 899 rather than 900 leaves room for float error at full progress.
-            if (resultScreenProgresBarPanel.GetComponent<RectTransform>().sizeDelta.x >= 899 && x == 2)
+            if (resultScreenProgresBarPanel.GetComponent<RectTransform>().sizeDelta.x >= 899 && resultStarsShown == 2)
             {
                 resultScreenStars[2].SetActive(true);
                 AudioManager.instance.sounds[2].source.Play();
-                x++;
+                resultStarsShown++;
             }
         }
         else

@@ -64,9 +64,9 @@ public class GameUIController : MonoBehaviour {
 	public void ShowProgressBar(float delay) {
 		rectProgressBarObject.gameObject.SetActive(true);
 
-		// The value read is the local z; reusing it keeps the bar's depth while x and y are reset.
-		var posY = rectProgressBarObject.localPosition.z;
-		rectProgressBarObject.localPosition = new Vector3(0, 2, posY);
+		// Keeps the bar's depth while x and y are reset.
+		var posZ = rectProgressBarObject.localPosition.z;
+		rectProgressBarObject.localPosition = new Vector3(0, 2, posZ);
 
 		// Slides from y = 2 down to -0.5 over 0.5 s, starting after the given delay.
 		rectProgressBarObject

@@ -61,7 +61,7 @@ public class LevelController : MonoBehaviour {
 
     public bool waitingOnClick;
     public static bool noStop;
-    public bool tempSwitch;
+    public bool resumeWithoutClick;
     
     public GameObject firstActiveCheckPoint;
             
@@ -97,9 +97,9 @@ public class LevelController : MonoBehaviour {
         
         for (int i 
             = 0; i < playerController.plCube.targets.Length; i++) {
-            Transform temp = Instantiate(targetPrefab, Vector3.zero, Quaternion.identity).transform;
-            playerController.plCube.targets[i] = temp;
-            playerController.plRocket.targets[i] = temp;
+            Transform target = Instantiate(targetPrefab, Vector3.zero, Quaternion.identity).transform;
+            playerController.plCube.targets[i] = target;
+            playerController.plRocket.targets[i] = target;
         }
         
         playerController.plCube.levelController = this;
@@ -121,9 +121,9 @@ public class LevelController : MonoBehaviour {
         // left by a previous scene.
         SetPracticeMode(enabled: false);
 
-        GameObject test = new GameObject("GlobalController");
-        test.AddComponent<GlobalController>();
-        test.GetComponent<GlobalController>().currentLevel = 1;
+        GameObject globalControllerObject = new GameObject("GlobalController");
+        globalControllerObject.AddComponent<GlobalController>();
+        globalControllerObject.GetComponent<GlobalController>().currentLevel = 1;
         currentLevel = GlobalController.Instance.currentLevel;
         
         canvasManager = FindObjectOfType<CanvasManager>();
@@ -246,9 +246,9 @@ public class LevelController : MonoBehaviour {
         }
        
         
-        if ((Input.GetMouseButtonUp(0) && waitingOnClick) || tempSwitch)
+        if ((Input.GetMouseButtonUp(0) && waitingOnClick) || resumeWithoutClick)
         {
-            tempSwitch = false;
+            resumeWithoutClick = false;
             waitingOnClick = false;
             // Constraints are cleared and then set to rotation-only to undo the position freeze
             // applied in AnimatePlayerHit.
@@ -310,7 +310,7 @@ public class LevelController : MonoBehaviour {
         firstTime = 0;
         // Any death sends later hits back to the first checkpoint.
         activeCheckPoint = firstActiveCheckPoint;
-        playerController.temp = PlayerController.PlayerType.Cube;
+        playerController.checkPointPlayerType = PlayerController.PlayerType.Cube;
         attempt += 1;
 
         CameraController.paralax = false;
@@ -331,8 +331,8 @@ public class LevelController : MonoBehaviour {
 
                 // Element window measured from the respawn cell, e.g. x = 34 gives cell 40,
                 // enabling from 20 to 40.
-                int tmp = (int) Mathf.Round(playerController.CurrentPlayerObject.transform.position.x / 0.85f);
-                levelData.EnableElements(tmp - 20, (tmp / 20) * 20, 39);
+                int playerCell = (int) Mathf.Round(playerController.CurrentPlayerObject.transform.position.x / 0.85f);
+                levelData.EnableElements(playerCell - 20, (playerCell / 20) * 20, 39);
             } else {
                 playerController.Reset();
                 lightsController.Restart();
@@ -405,7 +405,7 @@ public class LevelController : MonoBehaviour {
     /// </summary>
     public IEnumerator OnRetryPressed() {
         activeCheckPoint = firstActiveCheckPoint;
-        playerController.temp = PlayerController.PlayerType.Cube;
+        playerController.checkPointPlayerType = PlayerController.PlayerType.Cube;
         canvasManager.black.SetActive(false);
         canvasManager.resultScreen.SetActive(false);
         
@@ -538,12 +538,12 @@ public class LevelController : MonoBehaviour {
             }
             
         }
-        playerController.ResetAtPos(activeCheckPoint.transform.position, playerController.temp);
+        playerController.ResetAtPos(activeCheckPoint.transform.position, playerController.checkPointPlayerType);
         levelData.Restart();
         ground.ResetAtCamera();
 
-        int tmp = (int) Mathf.Round(playerController.CurrentPlayerObject.transform.position.x / 0.85f);
-        levelData.EnableElements(tmp - 20, (tmp/ 20) * 20, 39);
+        int playerCell = (int) Mathf.Round(playerController.CurrentPlayerObject.transform.position.x / 0.85f);
+        levelData.EnableElements(playerCell - 20, (playerCell / 20) * 20, 39);
 
         lightsController.background.ResetPositionPractice(activeCheckPoint.transform.position);
         playerController.plCube.ResetFollow();
@@ -564,7 +564,7 @@ public class LevelController : MonoBehaviour {
         // When noStop is set, Update releases the freeze next frame without waiting for a click.
         if (noStop)
         {
-            tempSwitch = true;
+            resumeWithoutClick = true;
         }
     }
     

@@ -216,7 +216,7 @@ public abstract class Player : MonoBehaviour
                 playerController = FindObjectOfType<PlayerController>();
             }
             // Stores the form held at the checkpoint so a respawn there can restore it.
-            playerController.temp = playerController.CurrentPlayerType;
+            playerController.checkPointPlayerType = playerController.CurrentPlayerType;
 		}
 
         TriggerEnter (other);

@@ -33,7 +33,7 @@ public class PlayerController : MonoBehaviour
 	private Player currentPlayerObject;
 	public Player CurrentPlayerObject { get { return currentPlayerObject; } }
 
-    public PlayerType temp;
+    public PlayerType checkPointPlayerType;
 	
 	void Awake ()
 	{

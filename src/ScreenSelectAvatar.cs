@@ -49,7 +49,7 @@ public class ScreenSelectAvatar : Screen
     /// <summary>
     /// Set while AnimChangeState runs so a second arrow press cannot start an overlapping slide.
     /// </summary>
-    private bool animInPorgress;
+    private bool animInProgress;
 
     /// <summary>
     /// Looping pulse on the buy button; kept so it can be killed when the button hides.
@@ -72,7 +72,7 @@ public class ScreenSelectAvatar : Screen
     protected override void BeforeAnimationShow()
     {
         this.imgSplash.color = Util.SetAlphaColor(this.imgSplash, 0.6f);
-        this.animInPorgress = false;
+        this.animInProgress = false;
         this.SetState(State.Avatar);
         this.totalCoinsCount.text = DataController.PlayerData.GetCoinsCount().ToString();
     }
@@ -269,9 +269,9 @@ public class ScreenSelectAvatar : Screen
     /// </summary>
     private IEnumerator AnimChangeState(State next, bool left)
     {
-        if (!this.animInPorgress)
+        if (!this.animInProgress)
         {
-            this.animInPorgress = true;
+            this.animInProgress = true;
             if (this.currState == State.Avatar)
             {
                 // 2000 units is enough to push a list fully off-screen; a left press flips the
@@ -363,7 +363,7 @@ public class ScreenSelectAvatar : Screen
 
             }
             // Cleared only at the end, after the yield, so the lock covers the whole slide.
-            this.animInPorgress = false;
+            this.animInProgress = false;
         }
     }
 

@@ -30,7 +30,7 @@ public class ScreenSelection : Screen
 
     private LevelSelectionUI currSelection;
     private int selectedLevel;
-    private bool animInPorgress;
+    private bool animInProgress;
     private LevelProgressData currentLevelData;
     #endregion
 
@@ -41,7 +41,7 @@ public class ScreenSelection : Screen
         this.textCoinsCount.text = DataController.PlayerData.GetCoinsCount().ToString();
         //Init all data
         this.selectedLevel = 0;
-        this.animInPorgress = false;
+        this.animInProgress = false;
         this.uiButton.gameObject.SetActive(true);
         this.uiButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, this.uiButton.GetComponent<RectTransform>().anchoredPosition.y);
         this.currSelection = this.uiButton;
@@ -98,7 +98,7 @@ public class ScreenSelection : Screen
 
     public void OnLeftPressed()
     {
-        if (!this.animInPorgress)
+        if (!this.animInProgress)
         {
             this.sounds.PlaySounds(this.sounds.soundAnimSmall);
             if (this.selectedLevel > 0)
@@ -115,7 +115,7 @@ public class ScreenSelection : Screen
     }
     public void OnRightPressed()
     {
-        if (!this.animInPorgress)
+        if (!this.animInProgress)
         {
             this.sounds.PlaySounds(this.sounds.soundAnimSmall);
             if (this.selectedLevel < 5)
@@ -135,7 +135,7 @@ public class ScreenSelection : Screen
     private IEnumerator AnimChangeLevel(bool isLeft)
     {
 
-        this.animInPorgress = true;
+        this.animInProgress = true;
 
         // Right press moves the panel to -2000 and brings the next one in from +2000; left press
         // flips both.
@@ -179,7 +179,7 @@ public class ScreenSelection : Screen
         }
 
 
-        this.animInPorgress = false;
+        this.animInProgress = false;
     }
 
 

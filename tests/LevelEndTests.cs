@@ -69,7 +69,7 @@ public class LevelEndTests
         Assert.InRange(Level.X, 0, 10);
         var level = Play.Find<LevelController>();
         Assert.Same(level.firstActiveCheckPoint, level.activeCheckPoint);
-        Assert.Equal(PlayerController.PlayerType.Cube, Play.Find<PlayerController>().temp);
+        Assert.Equal(PlayerController.PlayerType.Cube, Play.Find<PlayerController>().checkPointPlayerType);
         Level.PastSpikeTo(play, 109.5f);
         play.Run("wait 6", "click DialogWin.OnMenuPressed", "wait 0.1");
         Assert.Contains("scene: New Menu", play.Log);
