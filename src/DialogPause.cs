@@ -34,7 +34,7 @@ public class DialogPause : Dialog
         progressNormal.sizeDelta = new Vector2(636 * (data.progressNormal / 100f), progressNormal.sizeDelta.y);
         progressPractice.sizeDelta = new Vector2(636 * (data.progressPractice / 100f), progressPractice.sizeDelta.y);
         // The cross marks practice as active, and the practice button then returns to normal play.
-        objCrossPractice.gameObject.SetActive(LevelController.isPracticeMode);
+        objCrossPractice.SetActive(LevelController.isPracticeMode);
     }
 
     public IEnumerator Hide()

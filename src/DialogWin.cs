@@ -18,8 +18,7 @@ public class DialogWin : Dialog
 
     public void Init(int jumps, int attempts, int coins)
     {
-        var dataStr = LanguageManager.Instance.GetTextValue("LevelComplete.Attempts");
-        textDesc.text = string.Format(dataStr, attempts) + "\n" + string.Format(SmartLocalization.LanguageManager.Instance.GetTextValue("LevelComplete.Jumps"), jumps);
+        textDesc.text = string.Format(LanguageManager.Instance.GetTextValue("LevelComplete.Attempts"), attempts) + "\n" + string.Format(LanguageManager.Instance.GetTextValue("LevelComplete.Jumps"), jumps);
 		foreach(var i in imgStars)
 		{
 			i.gameObject.SetActive(!LevelController.isPracticeMode);

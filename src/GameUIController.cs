@@ -110,7 +110,7 @@ public class GameUIController : MonoBehaviour {
 		dialogPause.Show();
 	}
 	public void ShowCompleteDialog(int jumps, int attempts, int coins) {
-		canvas.gameObject.SetActive(true);
+		canvas.SetActive(true);
 		SetPracticeMode(false);
 		dialogWin.Init(jumps, attempts, coins);
 		dialogWin.Show();

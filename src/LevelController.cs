@@ -87,16 +87,15 @@ public class LevelController : MonoBehaviour {
         Instantiate(audioManagerPrefab, Vector3.zero, Quaternion.identity);
         playerController = Instantiate(playerPrefab, Vector3.zero, Quaternion.identity).GetComponent<PlayerController>();
         playerController.proCamera = proCamera;
-        playerController.plCube.SetCamera(Camera.main.GetComponent<Camera>());
-        playerController.plRocket.SetCamera(Camera.main.GetComponent<Camera>());
+        playerController.plCube.SetCamera(Camera.main);
+        playerController.plRocket.SetCamera(Camera.main);
         
         // Cube and rocket share the same four target transforms, so hiding one hides it for both
         // player forms.
         playerController.plCube.targets = new Transform[4];
         playerController.plRocket.targets = new Transform[4];
         
-        for (int i 
-            = 0; i < playerController.plCube.targets.Length; i++) {
+        for (int i = 0; i < playerController.plCube.targets.Length; i++) {
             Transform target = Instantiate(targetPrefab, Vector3.zero, Quaternion.identity).transform;
             playerController.plCube.targets[i] = target;
             playerController.plRocket.targets[i] = target;

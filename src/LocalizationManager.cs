@@ -133,10 +133,10 @@ public class LocalizationManager
     /// </summary>
     public void init(string currentLanguage)
     {
-        this.localizedContent = new System.Collections.Generic.Dictionary<string, Dictionary<string, string>>();
+        this.localizedContent = new Dictionary<string, Dictionary<string, string>>();
 
         initStrings();
-        string realLanguage = "";
+        string realLanguage;
         if (this.unityLanguages.TryGetValue(currentLanguage, out realLanguage))
         {
             this._currentLanguage = realLanguage;

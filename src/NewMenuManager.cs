@@ -96,7 +96,7 @@ public class NewMenuManager : MonoBehaviour {
     {
         if (CommonScript.instance == null)
         {
-            GameObject com = Instantiate(prefabCommon);
+            Instantiate(prefabCommon);
         }
 
         audioManagerPrefab = Resources.Load("Prefabs/AudioManager") as GameObject;
@@ -117,13 +117,12 @@ public class NewMenuManager : MonoBehaviour {
 
         // The shop sits half a panel height below the main panel and slides up by one full height.
         // For a 1920-high panel it moves from -960 to 960.
-        shopAnimStartY = -mainRect.height * 1f * 0.5f;
+        shopAnimStartY = -mainRect.height * 0.5f;
         shopAnimEndY = -shopAnimStartY;
 
-        instAnimStartY = mainRect.height * 1f;
-        // This always evaluates to zero, so the instructions panel slides from one panel height
-        // above down to the centre.
-        instAnimEndY = -instAnimStartY + instAnimStartY;
+        instAnimStartY = mainRect.height;
+        // The instructions panel slides from one panel height above down to the centre.
+        instAnimEndY = 0f;
 
         // Both panels start off-screen; these positions must match the start values of their
         // animations above.
@@ -170,7 +169,7 @@ public class NewMenuManager : MonoBehaviour {
         shopRT.localPosition = new Vector3(shopRT.localPosition.x, Mathf.SmoothStep(shopAnimStartY, shopAnimEndY, timeShop), shopRT.localPosition.z);
         // The main panel follows the shop with a fixed half-height offset, so the two move as one
         // block.
-        mainRT.localPosition = new Vector3(mainRT.localPosition.x, shopRT.localPosition.y + (mainRect.height * 1f * 0.5f), mainRT.localPosition.z);
+        mainRT.localPosition = new Vector3(mainRT.localPosition.x, shopRT.localPosition.y + (mainRect.height * 0.5f), mainRT.localPosition.z);
 
         // On completion the start and end values are negated, so the next call slides the other
         // way. This is why one method both opens and closes the shop.
@@ -194,7 +193,7 @@ public class NewMenuManager : MonoBehaviour {
 
         timeInst += Time.deltaTime * 2f;
         instRT.localPosition = new Vector3(instRT.localPosition.x, Mathf.SmoothStep(instAnimStartY, instAnimEndY, timeInst), instRT.localPosition.z);
-        mainRT.localPosition = new Vector3(mainRT.localPosition.x, instRT.localPosition.y - (mainRect.height * 1f), mainRT.localPosition.z);
+        mainRT.localPosition = new Vector3(mainRT.localPosition.x, instRT.localPosition.y - mainRect.height, mainRT.localPosition.z);
 
         if (timeInst >= 1f)
         {
@@ -713,7 +712,7 @@ public class NewMenuManager : MonoBehaviour {
             float height = playerSkins[num].rect.height;
             skinImage.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
             skinImage.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
-            skinImage.GetComponent<Image>().sprite = playerSkins[num];
+            skinImage.sprite = playerSkins[num];
             skinPrice.text = LocalizationManager.i.GetText("BUY_FOR") + " " + CommonScript.i.playerSkinPrice[num] + " " + LocalizationManager.i.GetText("STARS");
         }
         else
@@ -722,7 +721,7 @@ public class NewMenuManager : MonoBehaviour {
             float height = rocketSkins[num].rect.height;
             skinImage.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
             skinImage.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
-            skinImage.GetComponent<Image>().sprite = rocketSkins[num];
+            skinImage.sprite = rocketSkins[num];
             skinPrice.text = LocalizationManager.i.GetText("BUY_FOR") + " " + CommonScript.i.rocketSkinPrice[num] + " " + LocalizationManager.i.GetText("STARS");
         }
         popUp.SetActive(true);

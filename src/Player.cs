@@ -349,7 +349,6 @@ public abstract class Player : MonoBehaviour
             // changing spirites position
             if (targets[i].transform.position.x >= levelController.posChanger && playerController.CurrentPlayerType == PlayerController.PlayerType.Rocket)
             {
-                targets[i].transform.localScale = Vector3.one;
                 targets[i].transform.localScale = new Vector3(0.7f, 0.7f, 1f);
                 targets[i].GetChild(0).gameObject.SetActive(true);
                 targets[i].GetChild(1).gameObject.SetActive(true);
@@ -456,7 +455,6 @@ public abstract class Player : MonoBehaviour
                 {
                     if (targets[i] != null)
                     {
-                        targets[i].transform.localScale = Vector3.one;
                         targets[i].transform.localScale = new Vector3(0.7f, 0.7f, 1f);
                         targets[i].GetChild(0).gameObject.GetComponent<tk2dSprite>().SetSprite(playerController.plCube.sprP);
                         targets[i].GetChild(0).gameObject.SetActive(true);

@@ -86,7 +86,7 @@ public class PlayerController : MonoBehaviour
 			// follows whichever form is active.
 			proCamera.GetCameraTarget(plRocket.transform).TargetInfluence = 0;
 
-			proCamera.GetComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DNumericBoundaries>().BottomBoundary = 1;
+			proCamera.GetComponent<ProCamera2DNumericBoundaries>().BottomBoundary = 1;
 			
 			currentPlayerObject = plCube;
 		}
@@ -98,7 +98,7 @@ public class PlayerController : MonoBehaviour
 			
 			proCamera.GetCameraTarget(plCube.transform).TargetInfluence = 0;
 			proCamera.GetCameraTarget(plRocket.transform).TargetInfluence = 1;
-			proCamera.GetComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DNumericBoundaries>().BottomBoundary = 2.25f;
+			proCamera.GetComponent<ProCamera2DNumericBoundaries>().BottomBoundary = 2.25f;
 			
 			currentPlayerObject = plRocket;
 		}
